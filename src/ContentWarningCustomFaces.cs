@@ -149,7 +149,7 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
             newMenu.name = "CustomFacesMenu";
 
             // remove all buttons from the new menu
-            foreach (Transform button in newMenu.transform) Destroy(button.gameObject);
+            foreach (Transform child in newMenu.transform) Destroy(child.gameObject);
 
             // get quit button
             var quit = GameObject.Find("Quit");
