@@ -19,9 +19,9 @@ public class Texture2D(int width, int height) : Object
     // Decodes PNG or JPG; false when the data is no image
     public bool LoadImage(byte[] data)
     {
-        var decoded = SKBitmap.Decode(data);
-        if (decoded == null) return false;
-        bitmap = decoded;
+        using var codec = SKCodec.Create(new SKMemoryStream(data));
+        if (codec == null) return false;
+        bitmap = SKBitmap.Decode(codec);
         return true;
     }
 
