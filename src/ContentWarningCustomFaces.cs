@@ -322,7 +322,7 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
     private void onOpenSettingsMenu()
     {
         // get ClearImageButton
-        var clearImageButton = GameObject.Find("ClearImageButton");
+        var clearImageButton = GameObject.Find("CustomFacesSettings").transform.Find("ClearImageButton").gameObject;
         var selectImageButton = GameObject.Find("SelectImageButton");
         var imagePreview = GameObject.Find("PreviewImage");
 
@@ -351,6 +351,7 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
 
                     imagePreview.GetComponent<Image>().sprite = Sprite.Create(texture,
                         new Rect(0, 0, texture.width, texture.height), new Vector2());
+                    clearImageButton.SetActive(true);
                 }
                 catch (Exception e)
                 {
