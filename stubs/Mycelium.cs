@@ -7,7 +7,7 @@ using Steamworks;
 
 namespace MyceliumNetworking;
 
-public enum ReliableType { Unreliable, Reliable }
+public enum ReliableType { Reliable }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class CustomRPC : Attribute;

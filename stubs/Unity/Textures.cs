@@ -5,7 +5,7 @@ namespace UnityEngine;
 
 public enum TextureFormat { RGBA32 }
 
-public enum FilterMode { Point, Bilinear }
+public enum FilterMode { Bilinear }
 
 public class Texture2D(int width, int height) : Object
 {
