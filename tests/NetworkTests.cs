@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using SkiaSharp;
 using Xunit;
 
@@ -49,7 +50,7 @@ public class NetworkTests
             "send Alice " + Write(png[..23]), "send Alice " + Write(zeroWidth), "send Alice " + Write(notHeader),
             "send Carol " + Host.Picture(100, 100), "look");
 
-        Assert.Equal(5, output.Split("Received face is not a PNG within 200x200").Length - 1);
+        Assert.Equal(5, Regex.Matches(output, "Received face is not a PNG within 200x200").Count);
         Assert.Contains("Player not found", output);
         Assert.EndsWith("Alice\n  Head\n    FACE\n", Host.Looks(output)[0]);
     }
