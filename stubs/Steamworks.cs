@@ -1,5 +1,6 @@
 // Stand-in for Steam, a sign-in service: the local user and the lobby members the host adds.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Steamworks;
 
@@ -24,7 +25,7 @@ public static class SteamFriends
     public static CSteamID GetLobbyMember(string personaName) => new((ulong)(members.IndexOf(personaName) + 1));
 
     public static string GetFriendPersonaName(CSteamID steamIDFriend) =>
-        steamIDFriend.m_SteamID is > 0 and var id && id <= (ulong)members.Count ? members[(int)id - 1] : "[unknown]";
+        members.ElementAtOrDefault((int)steamIDFriend.m_SteamID - 1) ?? "[unknown]";
 }
 
 public static class SteamUser
