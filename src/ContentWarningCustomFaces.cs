@@ -475,6 +475,9 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
                 
                 
                 var spriteRenderer = customFace.GetComponent<SpriteRenderer>();
+                // The replaced sprite and its texture are destroyed, as Unity frees neither by itself
+                Destroy(spriteRenderer.sprite.texture);
+                Destroy(spriteRenderer.sprite);
                 spriteRenderer.sprite = newSprite;
                 customFace.SetActive(true);
             }

@@ -65,11 +65,12 @@ public static class Graphics
 public class Sprite : Object
 {
     public Rect rect { get; private set; }
+    public Texture2D texture { get; private set; }
 
     // Unity's 100 pixels per unit
     public Bounds bounds => new() { size = new Vector3(rect.width / 100, rect.height / 100, 0) };
 
-    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new() { rect = rect };
+    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new() { rect = rect, texture = texture };
 }
 
 public class SpriteRenderer : Component

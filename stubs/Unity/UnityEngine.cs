@@ -26,6 +26,7 @@ public class Object
     {
         if (obj is GameObject gameObject) gameObject.transform.siblings.Remove(gameObject.transform);
         else if (obj is Component component) component.gameObject.components.Remove(component);
+        else if (obj is Texture2D texture) texture.bitmap.Dispose();
     }
 }
 
