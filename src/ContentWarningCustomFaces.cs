@@ -226,7 +226,7 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
                 ofn.defExt = "PNG";
                 // Combined open-dialog flags passed as they stand to the native call.
                 ofn.flags = 0x00080000 | 0x00001000 | 0x00000800 | 0x00000008;
-                if(DllTest.GetOpenFileName(ofn))
+                if(FileDialogApi.GetOpenFileName(ofn))
                 {
                     ModLogger.Log("Selected file with full path: " + ofn.file);
                     // load the image

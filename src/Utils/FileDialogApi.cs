@@ -36,7 +36,7 @@ public class OpenFileName
     public int flagsEx = 0;
 }
 
-public class DllTest
+public class FileDialogApi
 {
     /// <summary>
     /// CharSet.Auto selects the wide-character entry point on Windows, matching the struct's string
