@@ -468,10 +468,10 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
                 customFace.SetActive(true);
                 // change image with fileContent bytes
                 
-                var customFaceCustomFaceTexture = new Texture2D(1, 1);
-                customFaceCustomFaceTexture.LoadImage(fileContent);
+                var customFaceTexture = new Texture2D(1, 1);
+                customFaceTexture.LoadImage(fileContent);
                 // create a new sprite
-                var newSprite = Sprite.Create(customFaceCustomFaceTexture, new Rect(0, 0, customFaceCustomFaceTexture.width, customFaceCustomFaceTexture.height), new Vector2());
+                var newSprite = Sprite.Create(customFaceTexture, new Rect(0, 0, customFaceTexture.width, customFaceTexture.height), new Vector2());
                 
                 
                 var spriteRenderer = customFace.GetComponent<SpriteRenderer>();
@@ -511,10 +511,10 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
 
                 // Offsets centre the sprite: at width 200 the term is -0.11; at width 100 it is
                 // -0.11 - (0.11 - 0.22)/2 = -0.055.
-                var xxx = -0.11f - (.11f - .11f * (200f/ customFaceTexture.width)) / 2;
-                var yyy = -0.11f - (.11f - .11f * (200f/ customFaceTexture.height)) / 2;
-                var zzz = .295f;
-                customFace.transform.localPosition = new Vector3(xxx, yyy, zzz);
+                var offsetX = -0.11f - (.11f - .11f * (200f/ customFaceTexture.width)) / 2;
+                var offsetY = -0.11f - (.11f - .11f * (200f/ customFaceTexture.height)) / 2;
+                var offsetZ = .295f;
+                customFace.transform.localPosition = new Vector3(offsetX, offsetY, offsetZ);
 
                 // add a sprite renderer to the new GameObject
                 var spriteRenderer = customFace.AddComponent<SpriteRenderer>();
