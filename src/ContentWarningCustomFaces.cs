@@ -129,7 +129,7 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
             // find the main menu
             var mainPage = GameObject.Find("MainPage");
             // Child indices follow the prefab layout: 1 select, 2 clear, 3 back.
-            var saveButton = settingsMenu.transform.GetChild(2).gameObject;
+            var clearImageButton = settingsMenu.transform.GetChild(2).gameObject;
             var backButton = settingsMenu.transform.GetChild(3).gameObject;
             var selectImageButton = settingsMenu.transform.GetChild(1).gameObject;
             settingsMenu.name = "CustomFacesSettings";
@@ -175,7 +175,7 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
 
             var buttonComponent = button.GetComponent<Button>();
 
-            var saveButtonComponent = saveButton.GetComponent<Button>();
+            var clearImageButtonComponent = clearImageButton.GetComponent<Button>();
             var backButtonComponent = backButton.GetComponent<Button>();
             var selectImageButtonComponent = selectImageButton.GetComponent<Button>();
 
@@ -202,8 +202,8 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
                 mainPage.SetActive(true);
             });
 
-            var saveButtonClickedEvent = new Button.ButtonClickedEvent();
-            saveButtonClickedEvent.AddListener(() =>
+            var clearImageButtonClickedEvent = new Button.ButtonClickedEvent();
+            clearImageButtonClickedEvent.AddListener(() =>
             {
                 clearPlayerFace();
             });
@@ -240,7 +240,7 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
             
             // Whole onClick events are replaced, which drops any listeners copied from the cloned
             // Quit button.
-            saveButtonComponent.onClick = saveButtonClickedEvent;
+            clearImageButtonComponent.onClick = clearImageButtonClickedEvent;
             buttonComponent.onClick = buttonClickedEvent;
             selectImageButtonComponent.onClick = selectImageButtonClickedEvent;
             backButtonComponent.onClick = backButtonClickedEvent;
