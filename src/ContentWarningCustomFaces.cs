@@ -61,7 +61,7 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
     public static ContentWarningCustomFacesMod Instance;
 
     private bool initialized;
-    private string filePath = "BELLANEX_CWCF_face_path";
+    private string faceKey = "BELLANEX_CWCF_face_path";
 
     // MonoBehaviour Awake() method (run on mod load)
     public void Awake()
@@ -314,9 +314,9 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
         }
     }
 
-    public void saveFilePath(string path)
+    public void saveFilePath(string base64Face)
     {
-        PlayerPrefs.SetString(filePath, path);
+        PlayerPrefs.SetString(faceKey, base64Face);
     }
 
     private void onOpenSettingsMenu()
@@ -330,19 +330,19 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
 
         // The clear button stays visible only when a stored face decodes; a missing or corrupt
         // value hides it.
-        if (PlayerPrefs.HasKey(filePath))
+        if (PlayerPrefs.HasKey(faceKey))
         {
             // get the stored image content
-            var thePath = PlayerPrefs.GetString(filePath);
-            ModLogger.Log("File Path: " + filePath);
+            var storedFace = PlayerPrefs.GetString(faceKey);
+            ModLogger.Log("File Path: " + faceKey);
 
-            if (thePath != null)
+            if (storedFace != null)
             {
                 // load the image from the stored content and set it as the preview image
                 try
                 {
                     ModLogger.Log("Loading image");
-                    var imageBytes = Convert.FromBase64String(thePath);
+                    var imageBytes = Convert.FromBase64String(storedFace);
                     ModLogger.Log("Bytes loaded from base 64");
                     // save image bytes as a new texture2d
                     var texture = new Texture2D(1, 1);
@@ -375,7 +375,7 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
 
     public void clearPlayerFace()
     {
-        PlayerPrefs.DeleteKey(filePath);
+        PlayerPrefs.DeleteKey(faceKey);
         Debug.Log("File Path Cleared");
         var imagePreview = GameObject.Find("PreviewImage");
         // get the preview image component and remove the image
@@ -393,14 +393,14 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
     public void shareCustomFace()
     {
         ModLogger.Log("Sharing custom face");
-        if (PlayerPrefs.HasKey(filePath))
+        if (PlayerPrefs.HasKey(faceKey))
         {
             // get the stored image content
-            var thePath = PlayerPrefs.GetString(filePath);
-            ModLogger.Log("File Path: " + filePath);
-            if (thePath != null)
+            var storedFace = PlayerPrefs.GetString(faceKey);
+            ModLogger.Log("File Path: " + faceKey);
+            if (storedFace != null)
             {
-                var fileContent = Convert.FromBase64String(thePath);
+                var fileContent = Convert.FromBase64String(storedFace);
                 ModLogger.Log("Sending custom face");
                 MyceliumNetwork.RPC(modId, nameof(receiveCustomFace), ReliableType.Reliable, fileContent);
             }
