@@ -123,8 +123,8 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
             var settingsMenu = Instantiate(prefab, canvas.transform);
             // Scales a 1920x1080 reference position to the current screen; 960,540 is the screen
             // centre.
-            var x = (float)Screen.width / 1920f * 960f;
-            var y = (float)Screen.height / 1080f * 540f;
+            var x = Screen.width / 1920f * 960f;
+            var y = Screen.height / 1080f * 540f;
             settingsMenu.transform.position = new Vector3(x, y, 0);
             // find the main menu
             var mainPage = GameObject.Find("MainPage");
@@ -139,9 +139,9 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
 
             // The game's button column is cloned to get matching layout, then emptied and given
             // one new button.
-            var newMenu = Instantiate(menu, menu.transform.parent.transform);
+            var newMenu = Instantiate(menu, menu.transform.parent);
             // position the new menu to where the quit button is
-            var newX = (float)Screen.width / 1920f * 1500f;
+            var newX = Screen.width / 1920f * 1500f;
             // log the new x position
             ModLogger.Log("X: " + newX);
             newMenu.transform.position = new Vector3(newX, menu.transform.position.y, menu.transform.position.z);
@@ -273,19 +273,17 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
             Debug.Log("heyyyyy");
             var texture = DownloadHandlerTexture.GetContent(www);
 
-            // Desired maximum size
-            var maxSize = maxFaceSize;
 
             var newWidth = texture.width;
             var newHeight = texture.height;
             // Check if resizing is needed
-            if (texture.width > maxSize || texture.height > maxSize)
+            if (texture.width > maxFaceSize || texture.height > maxFaceSize)
             {
                 // Calculate the new width and height while maintaining aspect ratio
                 var max = texture.width > texture.height ? texture.width : texture.height;
-                // Scales the longer side to maxSize, e.g. 800x400 becomes 200x100; int truncation
+                // Scales the longer side to maxFaceSize, e.g. 800x400 becomes 200x100; int truncation
                 // can round a side down to 0 for very thin images.
-                var scale = (float)maxSize / max;
+                var scale = (float)maxFaceSize / max;
                 newWidth = (int)(texture.width * scale);
                 newHeight = (int)(texture.height * scale);
             }
@@ -323,7 +321,6 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
     {
         // get ClearImageButton
         var clearImageButton = GameObject.Find("CustomFacesSettings").transform.Find("ClearImageButton").gameObject;
-        var selectImageButton = GameObject.Find("SelectImageButton");
         var imagePreview = GameObject.Find("PreviewImage");
 
         ModLogger.Log("Open Settings Menu");
