@@ -508,8 +508,8 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
 
                 // Offsets centre the sprite: at width 200 the term is -0.11; at width 100 it is
                 // -0.11 - (0.11 - 0.22)/2 = -0.055.
-                var offsetX = -0.11f - (.11f - .11f * (200f/ customFaceTexture.width)) / 2;
-                var offsetY = -0.11f - (.11f - .11f * (200f/ customFaceTexture.height)) / 2;
+                var offsetX = -0.11f - (.11f - .11f * ((float)maxFaceSize / customFaceTexture.width)) / 2;
+                var offsetY = -0.11f - (.11f - .11f * ((float)maxFaceSize / customFaceTexture.height)) / 2;
                 var offsetZ = .295f;
                 customFace.transform.localPosition = new Vector3(offsetX, offsetY, offsetZ);
 
