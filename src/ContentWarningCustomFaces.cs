@@ -273,7 +273,6 @@ public class ContentWarningCustomFacesMod : BaseUnityPlugin
             Debug.Log("heyyyyy");
             var texture = DownloadHandlerTexture.GetContent(www);
 
-
             var newWidth = texture.width;
             var newHeight = texture.height;
             // Check if resizing is needed
